@@ -11,5 +11,6 @@ public class LevelInstantiator {
 	GameController gc;
 
 	public void InstantiateLevel(LevelData level) {
+		gc.Player.position = level.StartPosition;
 	}
 }
