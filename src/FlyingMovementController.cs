@@ -54,6 +54,7 @@ public class FlyingMovementController : MonoBehaviour {
 		if (FaceToMovement) {
 			TargetRotationToMovement();
 		}
+		RotateToTargetAngle ();
 		AccelToTargetSpeed ();
 	}
 

@@ -49,11 +49,11 @@ public class Generator : MonoBehaviour {
 	private void GenerateInterval()
 	{
  		Debug.Log("Generating Content at " + lastGeneratedPoint);
-		// Walls must go first because PlaceWalls advances lastGeneratedPoint, so waves and
+		// Walls must go last because PlaceWalls advances lastGeneratedPoint, so waves and
 		// backgrounds are laid out in the new stretch above the old frontier.
-		PlaceWalls();
 		PlaceWaves();
 		PlaceBackground();
+		PlaceWalls();
 	}
 
 	private void PlaceWaves()
@@ -127,7 +127,7 @@ public class Generator : MonoBehaviour {
 		leftWall.position = new Vector3(LeftWallX, ypos, 0);
 		leftWall.localScale = new Vector3(1, 2, 0);
 		
-		Transform rightWall = (Transform)Instantiate(prefab);
+		Transform rightWall = (Transform)Instantiate(prefab2);
 		rightWall.position = new Vector3(RightWallX, ypos, 0);
 		// A negative x scale mirrors the right wall so it faces inward.
 		rightWall.localScale = new Vector3(-1, 2, 0);

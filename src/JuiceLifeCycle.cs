@@ -16,9 +16,9 @@ public class JuiceLifeCycle : MonoBehaviour {
 		gc = gco.GetComponent<GameController> ();
 
 		startTime = Time.time;
-		// Each axis adds between 0.5 and 1.5 times Splatter, so the offset never centres on zero.
-		Vector2 mvoff = new Vector2((float)(gc.rand.NextDouble() * Splatter.x + 0.5f * Splatter.x),
-		                            (float)(gc.rand.NextDouble() * Splatter.y + 0.5f * Splatter.y));
+		// Each axis adds plus or minus half of Splatter, so the offset centres on zero.
+		Vector2 mvoff = new Vector2((float)(gc.rand.NextDouble() * Splatter.x - 0.5f * Splatter.x),
+		                            (float)(gc.rand.NextDouble() * Splatter.y - 0.5f * Splatter.y));
 		MoveVector += mvoff;
 	}
 	

@@ -33,8 +33,9 @@ public class Spawner : MonoBehaviour {
 		// always add income
 		energyPool += Time.fixedDeltaTime * EnergyIncomePerSec;
 
-		// Both the delay and the energy cost must be met; a spawn costs EnergyCost.
-		if (Time.fixedTime - lastSpawnTime > SpawnDelay && energyPool >= EnergyCost) {
+		// The delay, the energy cost and the distance to the player must all be met; a spawn costs
+		// EnergyCost.
+		if (Time.fixedTime - lastSpawnTime > SpawnDelay && energyPool >= EnergyCost && DistanceOK()) {
 			energyPool -= EnergyCost;
 			DoSpawn();
 		}
