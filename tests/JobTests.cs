@@ -80,14 +80,7 @@ public class JobTests : SceneTest
 	[Fact]
 	public void LevelIsGeneratedLeadDistanceAhead()
 	{
-		Game(g => {
-			g.WallPrefabs = new List<Transform> { Prefab("Wall", "Wall").transform };
-			g.BackgroundPrefabs = new List<Transform> { Prefab("Background").transform };
-			g.Waves = new List<WaveDepths> {
-				new WaveDepths { FirstDepth = 0, LastDepth = 0, WavePrefab = Prefab("Easy").transform },
-				new WaveDepths { FirstDepth = 1, LastDepth = 5, WavePrefab = Prefab("Hard").transform } };
-			Add<Generator>(g.gameObject, gen => { gen.LeadDistance = 20; gen.GenerationInterval = 10; });
-		});
+		Game(g => Level(g, 20, "Wall"));
 		Host.Run(0.2f);
 		float frontier = Host.Scene.Where(o => o.tag == "Wall").Max(o => o.transform.position.y);
 		Assert.True(frontier >= player.transform.position.y + 20);
@@ -390,6 +383,17 @@ public class JobTests : SceneTest
 		Assert.Equal(new Vector2(0, 2), walker.GetComponent<Rigidbody2D>().velocity);
 		Assert.True(gc.CurrentLevel.Over);
 		Assert.True(gc.CurrentLevel.Victory);
+	}
+
+	// A generator with the given wall pieces and an easy (depth 0) and a hard (1 to 5) wave.
+	internal static void Level(GameController g, float lead, params string[] walls)
+	{
+		g.WallPrefabs = walls.Select(w => Prefab(w, "Wall").transform).ToList();
+		g.BackgroundPrefabs = new List<Transform> { Prefab("Background").transform };
+		g.Waves = new List<WaveDepths> {
+			new WaveDepths { FirstDepth = 0, LastDepth = 0, WavePrefab = Prefab("Easy").transform },
+			new WaveDepths { FirstDepth = 1, LastDepth = 5, WavePrefab = Prefab("Hard").transform } };
+		Add<Generator>(g.gameObject, gen => { gen.LeadDistance = lead; gen.GenerationInterval = 10; });
 	}
 
 	// A holder with a gun child and its fire point, a reload bar and a secondary gun.

@@ -67,12 +67,7 @@ public class RuleTests : SceneTest
 	{
 		Game(g => {
 			g.DifficultyLevel = 3;
-			g.WallPrefabs = new List<Transform> { Prefab("WallA", "Wall").transform, Prefab("WallB", "Wall").transform };
-			g.BackgroundPrefabs = new List<Transform> { Prefab("Background").transform };
-			g.Waves = new List<WaveDepths> {
-				new WaveDepths { FirstDepth = 0, LastDepth = 0, WavePrefab = Prefab("Easy").transform },
-				new WaveDepths { FirstDepth = 1, LastDepth = 5, WavePrefab = Prefab("Hard").transform } };
-			Add<Generator>(g.gameObject, gen => { gen.LeadDistance = 5; gen.GenerationInterval = 10; });
+			JobTests.Level(g, 5, "WallA", "WallB");
 		});
 		Host.Run(0.1f);
 		List<GameObject> walls = Host.Scene.Where(o => o.tag == "Wall").ToList();
