@@ -43,7 +43,10 @@ public class MonsterStatus : MonoBehaviour {
 		stunUntil = Time.time + t;
 		Vector3 movement = direction;
 		// The StunController, if any, colours the monster until the knockback ends.
-		gameObject.SendMessage("StartStun");
+		StunController stun = GetComponent<StunController>();
+		if (stun != null) {
+			stun.StartStun();
+		}
 		// The knockback lasts the full stun time, and easeOutBack overshoots slightly before
 		// settling.
 		iTween.MoveBy(gameObject, iTween.Hash("amount", movement, "time", t, "easetype", iTween.EaseType.easeOutBack, "oncomplete", "EndStun"));

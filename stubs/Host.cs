@@ -67,7 +67,7 @@ namespace UnityEngine
 
 		static void Each(List<GameObject> scene, string method)
 		{
-			foreach (GameObject o in scene.Where(o => !o.gone)) {
+			foreach (GameObject o in scene) {
 				foreach (MonoBehaviour c in o.components.OfType<MonoBehaviour>().ToArray()) {
 					if (c.started) Call(c, method);
 				}
