@@ -146,14 +146,7 @@ public class JobTests : SceneTest
 	{
 		Game();
 		player.transform.position = new Vector3(0, 5, 0);
-		Add<Spawner>(Make("Spawner"), s => {
-			s.SpawnPrefab = Prefab("Spawn").transform;
-			s.SpawnDelay = 0.1f;
-			s.EnergyCost = 1;
-			s.EnergyStartingPool = 1;
-			s.TooClose = 2;
-			s.TooFar = 10;
-		});
+		SpawnerRig(1);
 		Host.Run(1);
 		Assert.Equal(1, Count("Spawn"));
 		Assert.Equal(new Vector3(0, 0, 0), GameObject.Find("Spawn").transform.position);
@@ -394,6 +387,19 @@ public class JobTests : SceneTest
 			new WaveDepths { FirstDepth = 0, LastDepth = 0, WavePrefab = Prefab("Easy").transform },
 			new WaveDepths { FirstDepth = 1, LastDepth = 5, WavePrefab = Prefab("Hard").transform } };
 		Add<Generator>(g.gameObject, gen => { gen.LeadDistance = lead; gen.GenerationInterval = 10; });
+	}
+
+	// A spawner at the origin that spawns every 0.1 s at a cost of 1, with the player 2 to 10 away.
+	internal static void SpawnerRig(float pool)
+	{
+		Add<Spawner>(Make("Spawner"), s => {
+			s.SpawnPrefab = Prefab("Spawn").transform;
+			s.SpawnDelay = 0.1f;
+			s.EnergyCost = 1;
+			s.EnergyStartingPool = pool;
+			s.TooClose = 2;
+			s.TooFar = 10;
+		});
 	}
 
 	// A holder with a gun child and its fire point, a reload bar and a secondary gun.

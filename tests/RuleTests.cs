@@ -170,14 +170,7 @@ public class RuleTests : SceneTest
 	public void SpawnerWaitsForThePlayerToBeInRange()
 	{
 		Game();
-		Add<Spawner>(Make("Spawner"), s => {
-			s.SpawnPrefab = Prefab("Spawn").transform;
-			s.SpawnDelay = 0.1f;
-			s.EnergyCost = 1;
-			s.EnergyStartingPool = 5;
-			s.TooClose = 2;
-			s.TooFar = 10;
-		});
+		JobTests.SpawnerRig(5);
 		player.transform.position = new Vector3(0, 1, 0);
 		Host.Run(0.5f);
 		player.transform.position = new Vector3(0, 20, 0);
