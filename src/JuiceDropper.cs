@@ -10,7 +10,8 @@ public class JuiceDropper : MonoBehaviour {
 	public Vector2 PositionDelta;
 	public Vector2 PositionOffset;
 
-	private float startTime;
+	// Nothing drops until StartDropping sets the start.
+	private float startTime = float.NegativeInfinity;
 	private float lastDropTime;
 	private GameController gc;
 

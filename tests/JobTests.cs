@@ -301,7 +301,14 @@ public class JobTests : SceneTest
 		GameObject loot = Prefab("Loot");
 		GameObject crate = Make("Crate", x: 2, y: 2);
 		Add<DropOnDestroy>(crate, d => d.Drops = new List<Transform> { loot.transform });
+		// A dropper at scene start drops nothing until it is started.
+		Add<JuiceDropper>(Make("Idle"), d => {
+			d.JuicePrefabs = new List<Transform> { juice.transform };
+			d.DropTimeSpan = 1;
+			d.DropInterval = 0.1f;
+		});
 		Host.Run(1.2f);
+		Assert.Equal(0, Count("Juice"));
 		JuiceDropper dropper = Add<JuiceDropper>(Make("Dropper", x: 5, y: 5), d => {
 			d.JuicePrefabs = new List<Transform> { juice.transform };
 			d.DropTimeSpan = 0.1f;
