@@ -64,7 +64,7 @@ public class MonsterStatus : MonoBehaviour {
 		{
 			DamageJuiceDropper.StartDropping();
 		}
-		if (Health <= 0)
+		if (Health <= 0 && !dead)
 		{
 			Die();
 		}
