@@ -20,6 +20,7 @@ public class GunSubController : MonoBehaviour {
 	private float lastStateChangeTime;
 	private float lastSprintingTime;
 	private float startRecoilTime;
+	private float refireDelay;
 	private float startReloadTime;
 	private bool triggerQueued;
 	private bool secondaryTriggerQueued;
@@ -98,7 +99,7 @@ public class GunSubController : MonoBehaviour {
 			}
 			break;
 		case WState.Recoil:
-			if (Time.time - startRecoilTime > gunInfo.RefireDelay) {
+			if (Time.time - startRecoilTime > refireDelay) {
 				EnterState(WState.Ready);
 			}
 			break;
@@ -187,6 +188,8 @@ public class GunSubController : MonoBehaviour {
 	}
 
 	private void DoFire(Gun gun){
+		// The recoil that follows waits this gun's own RefireDelay.
+		refireDelay = gun.RefireDelay;
 		if (gun.Projectile == null) {
 			return;
 		}
