@@ -44,12 +44,11 @@ public class Burst : MonoBehaviour {
 		}
 		// Iterates a copy because entries are removed inside the loop.
 		foreach (float time in timeline.ToArray()) {
-			float endTime = (float)time;
-			if (Time.fixedTime > endTime) {
+			if (Time.fixedTime > time) {
 				// Release times and angles are paired at random, so shards leave in shuffled
 				// directions.
 				BurstOne (gc.RemoveFromAtRandom(angles));
-				timeline.Remove (endTime);
+				timeline.Remove (time);
 			}
 		}
 

@@ -29,7 +29,7 @@ public class SwingArmJuice : MonoBehaviour {
 			juicing = true;
 			iTween.ScaleFrom(gameObject, iTween.Hash("scale",new Vector3(1.5f, 0.7f, 0),"time",.2f,"easetype",iTween.EaseType.easeOutQuad,"oncomplete","DoneJuicing"));
 			// Pause
-			System.Threading.Thread.Sleep((int)(50f));
+			System.Threading.Thread.Sleep(50);
 		}
 
 		if(BounceFlashPrefab!=null)
