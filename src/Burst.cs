@@ -102,8 +102,7 @@ public class Burst : MonoBehaviour {
 	Vector2 PosFromAngle(float rot){
 		// default angle becomes down the z axis, but we want it to be up the y axis. So:
 		float rotrad = rot * Mathf.PI / 180;
-		Vector2 delta;
-		delta = new Vector3(Mathf.Cos(rotrad),Mathf.Sin(rotrad));
+		Vector2 delta = new Vector3(Mathf.Cos(rotrad),Mathf.Sin(rotrad));
 		return delta;
 	}
 

@@ -8,7 +8,6 @@ public class Spin : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		Vector3 angles = transform.eulerAngles;
 		// Scaling by fixedDeltaTime makes the spin rate independent of the physics step length.
 		transform.eulerAngles += new Vector3(0f, 0f, SpinSpeedDegPerSec * Time.fixedDeltaTime);
 	}

@@ -30,9 +30,8 @@ public class SwingArmControl : MonoBehaviour {
 		}
 
 		// Arm is child of god object, so rotation is relative
-		float ang, dang, angle, factor, rampup, delta;
+		float dang, angle, factor, rampup, delta;
 
-		ang = transform.eulerAngles.z;
 		dang = SwingArm.localEulerAngles.z;
 		angle = 0;
 		if(PlayerInput.y == 1) {
