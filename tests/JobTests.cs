@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One short test for each job in JOBS.md, through the scripts as the game joins them.
+// One short test for each job the game does, through the scripts as the game joins them.
 public class JobTests : SceneTest
 {
 	[Fact]
